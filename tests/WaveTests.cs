@@ -79,6 +79,9 @@ public class WaveTests : SceneTest
         Assert.Equal(Vector3.zero, Body(bell).velocity);
 
         Until(() => !wave.GetWaveDirection());
+        float turn = wave.GetComponent<CircleRenderer>().diameter;
+        Level.Play(.4f);
+        Assert.Equal(turn, wave.GetComponent<CircleRenderer>().diameter);
         Assert.True(Played(reflector.particleSystem));
         Assert.False(wave.IsWaveSilenced());
         Assert.True(Played(silencer.particleSystem2) && Played(silencer.soundEffect));
@@ -125,6 +128,8 @@ public class WaveTests : SceneTest
         Assert.Equal(rest, bell.model.transform.localPosition);
         Assert.False(Body(bell).isKinematic);
 
+        level.Mouse(bell.gameObject, 4.5f, 4.5f, "OnMouseDown", "OnMouseDrag", "OnMouseUp");
+        Assert.Equal(4.5f, bell.transform.position.x);
         Click(level);
         Assert.True(level.fugue.onde.isPropagating);
     }
