@@ -117,11 +117,13 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
-        public Color[] colors = new Color[0];
-        public int[] triangles = new int[0];
+        public Vector3[] vertices;
+        public Vector3[] normals;
+        public Vector2[] uv;
+        public Color[] colors;
+        public int[] triangles;
+
+        public Mesh() { Clear(); }
 
         public void Clear()
         {
