@@ -16,6 +16,16 @@ public class WaveTests : SceneTest
         return bell.model.rigidbody;
     }
 
+    // A bell beside the fugue, pushed by a launch.
+    GameplayItem PushedBell()
+    {
+        GameplayItem bell = level.Item(Type.Cloche, .5f, 2.5f, true);
+        Host.Step(Level.Frame);
+        Click(level);
+        Until(() => Body(bell).velocity.magnitude > 0f);
+        return bell;
+    }
+
     [Fact]
     public void ShortClickWithControlLaunchesTheWaves()
     {
@@ -49,10 +59,7 @@ public class WaveTests : SceneTest
     [Fact]
     public void BellIsPushedAwayFromTheWavesOrigin()
     {
-        GameplayItem bell = level.Item(Type.Cloche, .5f, 2.5f, true);
-        Host.Step(Level.Frame);
-        Click(level);
-        Until(() => Body(bell).velocity.magnitude > 0f);
+        GameplayItem bell = PushedBell();
 
         Assert.Equal(new Vector3(0f, 0f, 2f), Body(bell).velocity);
         Assert.True(Played(bell.particleSystem));
@@ -137,10 +144,7 @@ public class WaveTests : SceneTest
     [Fact]
     public void EscapePausesAndResumesTheGame()
     {
-        GameplayItem bell = level.Item(Type.Cloche, .5f, 2.5f, true);
-        Host.Step(Level.Frame);
-        Click(level);
-        Until(() => Body(bell).velocity.magnitude > 0f);
+        GameplayItem bell = PushedBell();
         float reach = level.fugue.onde.GetComponent<CircleRenderer>().diameter;
 
         Host.PressKey(KeyCode.Escape);
