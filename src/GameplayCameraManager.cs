@@ -39,22 +39,22 @@ public class GameplayCameraManager : MonoBehaviour
         if (blurCamera && overlaySprite.color.a < menuOverlayOpacity)
         {
 
-            if (overlaySprite.color.a <= 0)
+            if (!blurEffect.enabled)
             {
-                // Blur turns on when a fade-in starts from alpha 0, and off when a fade-out starts
-                // from full opacity.
+                // Blur turns on when a fade-in starts, and off when a fade-out starts, from
+                // whatever alpha the overlay has then.
                 blurEffect.enabled = true;
             }
 
-            // Lerp clamps at 1, so with menuOverlaySpeed 5 a fade takes 0.2 s. It ends exactly on
-            // its target, which stops this branch.
+            // Lerp clamps at 1, so with menuOverlaySpeed 5 a whole fade takes 0.2 s. It ends exactly
+            // on its target, which stops this branch.
             blurTimer += Time.deltaTime * menuOverlaySpeed;
             overlaySprite.color = new Color(overlaySprite.color.r, overlaySprite.color.g, overlaySprite.color.b, Mathf.Lerp(0f, menuOverlayOpacity, blurTimer));
         }
         else if (!blurCamera && overlaySprite.color.a > 0)
         {
            
-            if (overlaySprite.color.a >= menuOverlayOpacity)
+            if (blurEffect.enabled)
             {
                 blurEffect.enabled = false;
             }
@@ -87,8 +87,8 @@ public class GameplayCameraManager : MonoBehaviour
     public void BlurCamera (bool b)
     {
         blurCamera = b;
-        // Every call restarts the fade from the beginning.
-        blurTimer = 0f;
+        // The fade goes on from the overlay's current alpha, so a fade cut short turns back smoothly.
+        blurTimer = b ? overlaySprite.color.a / menuOverlayOpacity : 1f - overlaySprite.color.a / menuOverlayOpacity;
         menuOverlayCollider.enabled = b;
     }
 

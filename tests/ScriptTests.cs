@@ -125,5 +125,20 @@ public class ScriptTests : SceneTest
         Assert.Equal(0f, level.overlay.color.a);
         Assert.False(blur.enabled);
         Assert.False(level.cameraManager.menuOverlayCollider.enabled);
+
+        // Closed mid fade-in, then reopened mid fade-out: each fade goes on from the alpha it finds.
+        foreach (bool open in new[] { false, true })
+        {
+            level.cameraManager.BlurCamera(open);
+            Level.Play(.3f);
+            level.cameraManager.BlurCamera(!open);
+            Level.Play(.1f);
+            float alpha = level.overlay.color.a;
+            level.cameraManager.BlurCamera(open);
+            Host.Step(Level.Frame);
+            Assert.Equal(open, level.overlay.color.a > alpha);
+            Level.Play(.3f);
+            Assert.Equal(open, blur.enabled);
+        }
     }
 }
