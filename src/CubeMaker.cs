@@ -161,41 +161,41 @@ public class CubeMaker : MonoBehaviour
 
         // Total vertex count, 4 per enabled face. All six faces give 24. No faces give 0, which
         // leaves an empty mesh.
-        int maxCountVerticesPerFace = 0;
+        int totalVertexCount = 0;
 
 
         if (frontFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
         if (leftFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
         if (topFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
         if (backFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
         if (rightFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
         if (bottomFace)
         {
-            maxCountVerticesPerFace += 4;
+            totalVertexCount += 4;
         }
 
-        Vector3[] vertices = new Vector3[maxCountVerticesPerFace];//recevra les coordonnées vertex de la structure mesh
-        Vector3[] normals = new Vector3[maxCountVerticesPerFace];
-        Color[] colors = new Color[maxCountVerticesPerFace];
-        Vector2[] uvs = new Vector2[maxCountVerticesPerFace];
+        Vector3[] vertices = new Vector3[totalVertexCount];//recevra les coordonnées vertex de la structure mesh
+        Vector3[] normals = new Vector3[totalVertexCount];
+        Color[] colors = new Color[totalVertexCount];
+        Vector2[] uvs = new Vector2[totalVertexCount];
         // A quad needs 6 indices for its 4 vertices, so 24 vertices give 36. The count is always a
         // multiple of 4, so the ceiling is exact.
-        int[] triangles = new int[Mathf.CeilToInt(maxCountVerticesPerFace * 1.5f)];//* 1,5 car 1 quad (4 vertex) = 2 triangles. Le moteur de rendu (gpu) verra 6 vertex
+        int[] triangles = new int[Mathf.CeilToInt(totalVertexCount * 1.5f)];//* 1,5 car 1 quad (4 vertex) = 2 triangles. Le moteur de rendu (gpu) verra 6 vertex
 
         int countVertices = 0;
         int indexTriangle = 0;
