@@ -37,8 +37,8 @@ public class FugueController : MonoBehaviour {
     bool isDescending;
 
     Vector3 currentPosition;
-    Vector3 startPosition;
-    Vector3 endPosition;
+    Vector3 restPosition;
+    Vector3 raisedPosition;
     float t;
 
     Vector3 startAngles;
@@ -54,7 +54,7 @@ public class FugueController : MonoBehaviour {
     {
         clickTimer = new Timer();
         // This rest pose is read before StartWorld lifts the model, and the descent ends here.
-        startPosition = modele.transform.localPosition;
+        restPosition = modele.transform.localPosition;
         animator = modele.GetComponent<Animator>();
         modeleRenderer = modele.GetComponentInChildren<SkinnedMeshRenderer>();
         // Stays hidden until StartWorld or StartLevel shows it.
@@ -130,11 +130,11 @@ public class FugueController : MonoBehaviour {
     public void StartWorld()
     {
 
-        // endPosition is the raised starting point, 25 units above the rest pose. Descend moves
-        // down from it to startPosition.
-        endPosition = new Vector3(modele.transform.localPosition.x, modele.transform.localPosition.y + 25, modele.transform.localPosition.z);
-        modele.transform.localPosition = endPosition;
-        currentPosition = endPosition;
+        // The descent starts from raisedPosition, 25 units above the rest pose, and moves down
+        // to restPosition.
+        raisedPosition = new Vector3(modele.transform.localPosition.x, modele.transform.localPosition.y + 25, modele.transform.localPosition.z);
+        modele.transform.localPosition = raisedPosition;
+        currentPosition = raisedPosition;
         startAngles = modele.transform.localEulerAngles;
         modeleRenderer.enabled = true;
         animator.Play("Descending");
@@ -195,7 +195,7 @@ public class FugueController : MonoBehaviour {
 
         if (t <= 1f)
         {
-            currentPosition.y = Mathf.Lerp(endPosition.y, startPosition.y, descentCurve.Evaluate(t));
+            currentPosition.y = Mathf.Lerp(raisedPosition.y, restPosition.y, descentCurve.Evaluate(t));
             modele.transform.localPosition = currentPosition;
 
             // Two full turns (720°) happen over the descent. Only y of currentAngles is ever set,
@@ -206,7 +206,7 @@ public class FugueController : MonoBehaviour {
         else
         {
             // Snaps to the exact rest position once t passes 1. The rotation keeps its last value.
-            modele.transform.localPosition = startPosition;
+            modele.transform.localPosition = restPosition;
             isDescending = false;
         }
 
