@@ -79,7 +79,7 @@ public class GameplayCameraManager : MonoBehaviour
         // referenceRatio. For example, initialSize 10 on 1000×750 (aspect 1.333) gives size 5.625
         // and half-width 7.5. The size is always computed from initialSize, so repeated resizes do
         // not compound.
-        camera.orthographicSize = initialSize / (screenSize.x / screenSize.y / referenceRatio);
+        camera.orthographicSize = initialSize / (screenRatio / referenceRatio);
         // The y scale follows the camera size: a size of 10 gives a scale of 1.
         transform.localScale = new Vector3(transform.localScale.x, camera.orthographicSize / 10, transform.localScale.z);
     }
